@@ -39,7 +39,7 @@ namespace BiThemeTool {
 			string strConf = "[BAR]\n";
 			string strImgPath = _dir + "\\bar.png";
 			if (bar != null) {
-				bar.Save(strImgPath);
+				using (FileStream fs = new FileStream(strImgPath, FileMode.Create)) bar.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
 				// -1 means no scale, so no SCALE line is written.
 				if ( B_SCALE != -1 ) {
 					strConf += "SCALE=" + B_SCALE + "\n";

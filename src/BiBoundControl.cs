@@ -286,6 +286,7 @@ namespace BiThemeTool
 			_textbox.Width = 0;
 			_textbox.Height = 0;
 			_textbox.TabStop = true;
+			_textbox.KeyDown += (sender, e) => ControlMove(e.KeyCode);
 			// _refCtrl must be set and parented before this runs.
 			_textbox.Parent = _refCtrl.Parent;
 		}
@@ -368,6 +369,7 @@ namespace BiThemeTool
 
 			_refCtrl.MouseDown += new MouseEventHandler(Control_MouseDown);
 			_refCtrl.MouseUp += new MouseEventHandler(Control_MouseUp);
+			_refCtrl.MouseMove += (sender, e) => { if (e.Button == MouseButtons.Left) ControlMove(_oPointClicked, e.Location); };
 			_refCtrl.Click += new EventHandler(Control_Click);
 		}
 		#endregion

@@ -239,7 +239,7 @@ namespace BiThemeTool
             // gen.ini itself is skipped so its values are not merged into themselves.
             if (_strFileName.Contains(".ini") && !fileName.Contains("gen.ini"))
             {
-                IniConfFileFromFile(this.genIniMainKeyList, BiBelongTo.eGen);
+                IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
             }
         }
 
@@ -268,7 +268,7 @@ namespace BiThemeTool
                 // defines it.
                 this.categoryList["PANEL"].belongTo = BiBelongTo.eSubFile;
 
-                IniConfFileFromFile(this.genIniMainKeyList, BiBelongTo.eGen);
+                IniConfFileFromFile(genIniMainKeyList, BiBelongTo.eGen);
             }
         }
 

@@ -162,7 +162,7 @@ namespace BiThemeTool {
 				string[] Files = System.IO.Directory.GetFiles(strConfDir, "*.css");
 				// Only exactly one css file counts; none or several give null.
 				if ( Files.Length == 1 ) {
-					strPath = Files[0];
+					strPath = strConfDir + "\\" + Path.GetFileName(Files[0]);
 				}
 			}
 			return strPath;

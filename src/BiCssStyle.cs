@@ -256,7 +256,7 @@ namespace BiThemeTool
                     switch (key)
                     {
                         case "GLOBAL":
-                            int STYLE_NUM = ini.GetKeyValueLong(key, "STYLE_NUM");
+                            int STYLE_NUM = (int)ini.GetKeyValueLong(key, "STYLE_NUM");
                             break;
                         default:
                             // Only sections whose name starts with "STYLE" become styles; other

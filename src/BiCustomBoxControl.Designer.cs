@@ -19,6 +19,7 @@ namespace BiThemeTool {
 		private System.Windows.Forms.TabPage tabPage2;
 		private BiColorBoxControl biColorBoxControl1;
 		private BiColorBoxControl biColorBoxControl2;
+		private System.Windows.Forms.Button colorPicker;
 
 		/// <summary> 
 		/// 清理所有正在使用的资源。
@@ -43,6 +44,7 @@ namespace BiThemeTool {
 			this.tabPage2 = new System.Windows.Forms.TabPage();
 			this.biColorBoxControl2 = new BiColorBoxControl();
 			this.biColorBoxControl1 = new BiColorBoxControl();
+			this.colorPicker = new System.Windows.Forms.Button();
 			this.tabControl1.SuspendLayout();
 			this.tabPage2.SuspendLayout();
 			this.SuspendLayout();
@@ -69,6 +71,7 @@ namespace BiThemeTool {
             // 
 			// tabPage2
 			// 
+			this.tabPage2.Controls.Add(this.colorPicker);
 			this.tabPage2.Controls.Add(this.biColorBoxControl2);
 			this.tabPage2.Location = new System.Drawing.Point(4, 22);
 			this.tabPage2.Name = "tabPage2";
@@ -86,6 +89,16 @@ namespace BiThemeTool {
 			this.biColorBoxControl2.proxy = null;
 			this.biColorBoxControl2.Size = new System.Drawing.Size(233, 175);
 			this.biColorBoxControl2.TabIndex = 2;
+			// 
+			// colorPicker
+			// 
+			this.colorPicker.Location = new System.Drawing.Point(6, 181);
+			this.colorPicker.Name = "colorPicker";
+			this.colorPicker.Size = new System.Drawing.Size(75, 23);
+			this.colorPicker.TabIndex = 3;
+			this.colorPicker.Text = "自定义颜色";
+			this.colorPicker.UseVisualStyleBackColor = true;
+			this.colorPicker.Click += new System.EventHandler(this.colorPicker_Click);
 			// 
 			// biColorBoxControl1
 			// 

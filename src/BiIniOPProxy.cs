@@ -121,6 +121,12 @@ namespace BiThemeTool
             set { _themeLoader = value; }
         }
 
+        public BiKeyboardControl KeyboardControl
+        {
+            get { return _biKeyboardControl; }
+            set { _biKeyboardControl = value; }
+        }
+
         #endregion
 
         public bool ShowCandLabel

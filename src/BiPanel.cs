@@ -22,7 +22,7 @@ namespace BiThemeTool
             string backFile = _dir + "\\back.png";
             if (back != null)
             {
-                back.Save(backFile);
+                using (FileStream fs = new FileStream(backFile, FileMode.Create)) back.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
 
                 // SCALE and INNER_RECT are written only with a back image. -1 and a zero width or
                 // height mean unset.

@@ -7,7 +7,7 @@ namespace BiThemeTool
         /// </summary>
         /// <param name="color">要转换的颜色</param>
         /// <returns>返回Color的16进制字符串表示</returns>
-        public static string ToHexColor(System.Drawing.Color color) {
+        public static string ToHexColor(this System.Drawing.Color color) {
 	        // The output is AARRGGBB in lowercase hex with no leading '#'. For example, A=255,
 	        // R=0, G=128, B=10 gives "ff00800a". BiCssStyle.LoadStyles parses it back.
 	        string str = Convert.ToString(color.R, 16);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Drawing;
-using BiThemeTool.ImgEditor;
 
 namespace BiThemeTool
 {
@@ -205,13 +204,13 @@ namespace BiThemeTool
                     Image imgKey = BiUtil.GetPart(BAR.bar, 0, 0, BAR.bar.Height, BAR.bar.Height, BAR.bar.Width - BAR.bar.Height, 0);
 
                     Image img = BackEdit.ImgResize(imgKey, new Size(90, 90));
-                    img.Save(path);
+                    using (FileStream fs = new FileStream(path, FileMode.Create)) img.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
                     img = null;
                 }
                 else if (PANEL.back != null)
                 {
                     Image img = BackEdit.ImgResize(PANEL.back, new Size(90, 90));
-                    img.Save(path);
+                    using (FileStream fs = new FileStream(path, FileMode.Create)) img.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
                     img = null;
                 }
             }
