@@ -142,6 +142,7 @@ namespace BiThemeTool
             this.attrGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.attrGrid_CellValueChanged);
             this.attrGrid.UserAddedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.attrGrid_UserAddedRow);
             this.attrGrid.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.attrGrid_UserDeletedRow);
+            this.attrGrid.RowsRemoved += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(this.attrGrid_RowsRemoved);
             this.attrGrid.RowHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.attrGrid_RowHeaderMouseClick);
             this.attrGrid.DataError += new System.Windows.Forms.DataGridViewDataErrorEventHandler(this.attrGrid_DataError);
             // 
@@ -485,20 +486,21 @@ namespace BiThemeTool
 
         private void attrGrid_CellValueChanged(object sender, DataGridViewCellEventArgs e)
         {
-            if (_filling || e.RowIndex < 0)
+            DataGridViewCell cell = attrGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
+            if (_filling)
             {
                 return;
             }
-            DataGridViewCell cell = attrGrid.Rows[e.RowIndex].Cells[e.ColumnIndex];
             BiConfCategoryItem catItem = (BiConfCategoryItem)attrGrid.Rows[e.RowIndex].Tag;
             BiAttrType attr = catItem.attrList[attrGrid.Columns[e.ColumnIndex].Name];
             try
             {
-                attr.Value = Convert.ToString(cell.Value);
+                // Mono reads a new row's Value as empty until the commit is over
+                attr.Value = Convert.ToString(cell.EditedFormattedValue);
             }
             catch (ArgumentException)
             {
-                MessageBox.Show(attrGrid.Columns[e.ColumnIndex].Name + " 的值不能为:" + cell.Value);
+                MessageBox.Show(attrGrid.Columns[e.ColumnIndex].Name + " 的值不能为:" + cell.EditedFormattedValue);
                 _filling = true;
                 cell.Value = attr.ToString();
                 _filling = false;
@@ -518,25 +520,55 @@ namespace BiThemeTool
             BiConfFileItem file = (BiConfFileItem)fileList.SelectedItem;
             string name = _gridXmlCat._strCategoryname;
             BiConfCategoryItem catItem = file.AddCategoryItem(name + (file.mapRepeatInfo[name] + 1), file.styleList);
-            DataGridViewRow row = attrGrid.Rows[e.Row.Index - 1];
+            // .NET hands on the next new row, Mono the row being added
+            DataGridViewRow row = e.Row.Index > 0 && attrGrid.Rows[e.Row.Index - 1].Tag == null ? attrGrid.Rows[e.Row.Index - 1] : e.Row;
             row.HeaderCell.Value = catItem.categoryName;
             row.Tag = catItem;
             _editProxy.OnUserAddedRow(catItem);
         }
 
+        /// <summary>
+        /// Mono removes rows on the Delete key without UserDeletedRow: a category that no row
+        /// holds any more is deleted.
+        /// </summary>
+        private void attrGrid_RowsRemoved(object sender, DataGridViewRowsRemovedEventArgs e)
+        {
+            if (_filling)
+            {
+                return;
+            }
+            List<object> tags = new List<object>();
+            foreach (DataGridViewRow row in attrGrid.Rows)
+            {
+                tags.Add(row.Tag);
+            }
+            foreach (BiConfCategoryItem catItem in ((BiConfFileItem)fileList.SelectedItem).GetCatItemList(_gridXmlCat))
+            {
+                if (!tags.Contains(catItem))
+                {
+                    DeleteCategory(catItem);
+                }
+            }
+        }
+
         private void attrGrid_UserDeletedRow(object sender, DataGridViewRowEventArgs e)
         {
+            DeleteCategory(e.Row.Tag as BiConfCategoryItem);
+            e.Row.HeaderCell.Value = null;
+        }
+
+        private void DeleteCategory(BiConfCategoryItem catItem)
+        {
             BiConfFileItem file = (BiConfFileItem)fileList.SelectedItem;
-            BiConfCategoryItem catItem = (BiConfCategoryItem)e.Row.Tag;
             foreach (KeyValuePair<string, BiConfCategoryItem> kv in file.categoryList)
             {
                 if (kv.Value == catItem)
                 {
                     file.categoryList.Remove(kv.Key);
-                    break;
+                    _editProxy.OnUserDeletedRow(catItem);
+                    return;
                 }
             }
-            _editProxy.OnUserDeletedRow(catItem);
         }
 
         private void attrGrid_RowHeaderMouseClick(object sender, DataGridViewCellMouseEventArgs e)
