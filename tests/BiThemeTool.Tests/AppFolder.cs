@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -64,6 +65,14 @@ namespace BiThemeTool.Tests
         {
             return (T)parent.Controls.Find(name, true)[0];
         }
+
+        /// <summary>
+        /// Raises a control's event as a user would, whether or not the control is on screen.
+        /// </summary>
+        protected static void Raise(Control control, string onEvent, EventArgs e)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { e.GetType() }, null).Invoke(control, new object[] { e });
+        }
     }
 
     /// <summary>
@@ -81,6 +90,15 @@ namespace BiThemeTool.Tests
         protected ToolStripItem Item(string name)
         {
             return Find<ToolStrip>(Form, "toolStrip1").Items.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// A style of the 式样 menu: part, then the style's section name.
+        /// </summary>
+        protected ToolStripItem StyleItem(GroupPanels part, string style)
+        {
+            ToolStripMenuItem partItem = (ToolStripMenuItem)((ToolStripDropDownButton)Item("styleMenu")).DropDownItems[part.ToString()];
+            return partItem.DropDownItems[part + style];
         }
 
         protected BiKeyboardControl Keyboard
