@@ -487,10 +487,10 @@ namespace BiThemeTool
                         int x = (destBar.Width - img.Width) / 2;
                         int y = (destBar.Height - img.Height) / 2;
 
-                        g.DrawImage(img, new Rectangle(x, y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+                        g.DrawImage(img, new Rectangle(destBar.X + x, destBar.Y + y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
                     case 1://STRETCH
-                        g.DrawImage(img, new Rectangle(0, 0, destBar.Width, destBar.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+                        g.DrawImage(img, destBar, new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
                     case 0:
                         break;

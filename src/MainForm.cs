@@ -138,6 +138,7 @@ namespace BiThemeTool
             // 
             this.attrGrid.Location = new System.Drawing.Point(160, 400);
             this.attrGrid.Name = "attrGrid";
+            this.attrGrid.RowHeadersWidth = 70;
             this.attrGrid.Size = new System.Drawing.Size(345, 255);
             this.attrGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.attrGrid_CellValueChanged);
             this.attrGrid.UserAddedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.attrGrid_UserAddedRow);
