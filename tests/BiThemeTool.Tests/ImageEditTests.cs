@@ -34,7 +34,7 @@ namespace BiThemeTool.Tests
             Item("saveTheme").PerformClick();
 
             Assert.Equal(new Size(100, 40), Theme.BAR.bar.Size);
-            Assert.Contains("[BAR]\nPADDING=2,3,4,5\nBACK_NM=ffeeeeee\n", ReadWork("css.ini"));
+            Assert.Contains("[BAR]\nSCALE=1\nPADDING=2,3,4,5\nBACK_NM=ffeeeeee\n", ReadWork("css.ini"));
             Assert.Equal(new Size(100, 40), SavedSize(Work + @"\bar.png"));
         }
 
