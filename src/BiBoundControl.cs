@@ -98,11 +98,10 @@ namespace BiThemeTool
 		/// <param name="e">MouseEventArgs对象，鼠标操作参数列</param>
 		private void handle_MouseDown(Object sender, MouseEventArgs e)
 		{
-			// The bounds and the press point are captured once per drag, and the handles stay
-			// hidden until mouse-up.
+			// The bounds and the press point are captured once per drag; the handles stay shown,
+			// since hiding the pressed one would end its pointer grab.
 			_startRect = _refBoundCtrl.refCtrl.Bounds;
 			_startPt = new Point(e.X, e.Y);
-			_refBoundCtrl.ShowHandles(false);
 		}
 
 		private Rectangle _startRect;
