@@ -165,13 +165,12 @@ namespace BiThemeTool
         }
 
 		/// <summary>
-		/// The other orientation's cached list is saved too, so edits made before a screen switch
-		/// are written. The current list is the cached list of its own orientation, so each file is
-		/// saved once.
+		/// The other orientation's cached list is saved first, so edits made before a screen switch
+		/// are written, and the current list last, so where both lists hold the same file the copy
+		/// on screen is the one that stays.
 		/// </summary>
 		public void SaveAll(BiIniOPProxy proxy)
         {
-			SaveConfFileList(_confFileList, proxy);
 			if (proxy.ScreenType == ScreenType.port)
 			{
 				SaveConfFileList(_landConfFileList, proxy);
@@ -180,6 +179,7 @@ namespace BiThemeTool
 			{
 				  SaveConfFileList(_portConfFileList, proxy);
 			}
+			SaveConfFileList(_confFileList, proxy);
         }
 
         private void SaveConfFileList(List<BiConfFileItem> fileLists, BiIniOPProxy proxy)

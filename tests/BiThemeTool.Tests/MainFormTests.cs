@@ -78,5 +78,17 @@ namespace BiThemeTool.Tests
             Assert.NotSame(port, Keyboard.refFileItem);
             Assert.Equal(port.ToString(), Keyboard.refFileItem.ToString());
         }
+
+        [Fact]
+        public void SaveKeepsTheLayoutEditedOnTheCurrentScreen()
+        {
+            ((ToolStripComboBox)Item("screenList")).SelectedIndex = 1;
+            BiConfFileItem file = SelectFile("全键盘");
+            SelectCategory("KEY").Rows[0].Cells["VIEW_RECT"].Value = "70,5,50,30";
+
+            Item("saveTheme").PerformClick();
+
+            Assert.Contains("[KEY1]\r\nVIEW_RECT=70,5,50,30\r\n", File.ReadAllText(file.fileName));
+        }
     }
 }
