@@ -141,7 +141,6 @@ namespace BiThemeTool
             this.attrGrid.RowHeadersWidth = 70;
             this.attrGrid.Size = new System.Drawing.Size(345, 255);
             this.attrGrid.CellValueChanged += new System.Windows.Forms.DataGridViewCellEventHandler(this.attrGrid_CellValueChanged);
-            this.attrGrid.UserAddedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.attrGrid_UserAddedRow);
             this.attrGrid.UserDeletedRow += new System.Windows.Forms.DataGridViewRowEventHandler(this.attrGrid_UserDeletedRow);
             this.attrGrid.RowsRemoved += new System.Windows.Forms.DataGridViewRowsRemovedEventHandler(this.attrGrid_RowsRemoved);
             this.attrGrid.RowHeaderMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.attrGrid_RowHeaderMouseClick);
@@ -492,7 +491,7 @@ namespace BiThemeTool
             {
                 return;
             }
-            BiConfCategoryItem catItem = (BiConfCategoryItem)attrGrid.Rows[e.RowIndex].Tag;
+            BiConfCategoryItem catItem = (BiConfCategoryItem)attrGrid.Rows[e.RowIndex].Tag ?? AddCategory(attrGrid.Rows[e.RowIndex]);
             BiAttrType attr = catItem.attrList[attrGrid.Columns[e.ColumnIndex].Name];
             try
             {
@@ -514,18 +513,18 @@ namespace BiThemeTool
         }
 
         /// <summary>
-        /// 新行是最后一个编号之后的下一个category
+        /// 新行是最后一个编号之后的下一个category, added once a value is committed in it: Mono
+        /// raises UserAddedRow as soon as the new row is entered
         /// </summary>
-        private void attrGrid_UserAddedRow(object sender, DataGridViewRowEventArgs e)
+        private BiConfCategoryItem AddCategory(DataGridViewRow row)
         {
             BiConfFileItem file = (BiConfFileItem)fileList.SelectedItem;
             string name = _gridXmlCat._strCategoryname;
             BiConfCategoryItem catItem = file.AddCategoryItem(name + (file.mapRepeatInfo[name] + 1), file.styleList);
-            // .NET hands on the next new row, Mono the row being added
-            DataGridViewRow row = e.Row.Index > 0 && attrGrid.Rows[e.Row.Index - 1].Tag == null ? attrGrid.Rows[e.Row.Index - 1] : e.Row;
             row.HeaderCell.Value = catItem.categoryName;
             row.Tag = catItem;
             _editProxy.OnUserAddedRow(catItem);
+            return catItem;
         }
 
         /// <summary>

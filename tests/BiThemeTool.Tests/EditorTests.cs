@@ -25,13 +25,10 @@ namespace BiThemeTool.Tests
             Assert.Equal(new Rectangle(60, 5, 100, 48), Keyboard.BiKeyBoardCantainer.KeyPan.Controls.OfType<BiKeyLable>().Single(l => l.Tag == file.categoryList["KEY1"]).Bounds);
 
             grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells["VIEW_RECT"];
+            Assert.Equal("6", KeyNum(file));
+            CommitInNewRow(grid, "VIEW_RECT", "1,2,3,4");
             Assert.Equal("7", KeyNum(file));
             Assert.Equal(7, Keyboard.BiKeyBoardCantainer.KeyPan.Controls.OfType<BiKeyLable>().Count());
-            grid.BeginEdit(true);
-            grid.EditingControl.Text = "1,2,3,4";
-            grid.EndEdit();
-            grid.CurrentCell = grid.Rows[0].Cells[0];
-            Assert.Equal("7", KeyNum(file));
             Assert.Equal("1,2,3,4", file.categoryList["KEY7"].attrList["VIEW_RECT"].ToRawString());
 
             grid.Rows.RemoveAt(1);
@@ -47,11 +44,23 @@ namespace BiThemeTool.Tests
             Assert.DoesNotContain("170,5,95,48", saved);
         }
 
+        /// <summary>
+        /// Types a value into the grid's new row and leaves the row, as a user does.
+        /// </summary>
+        private static void CommitInNewRow(DataGridView grid, string column, string value)
+        {
+            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[column];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = value;
+            grid.EndEdit();
+            grid.CurrentCell = grid.Rows[0].Cells[0];
+        }
+
         [Theory]
-        [InlineData("cand.cnd", "ICON", "CAND", "ICON_NUM", "3")]
-        [InlineData("symbol.pop", "ICON", "GLOBAL", "ICON_NUM", "1")]
-        [InlineData(@"..\res\default.css", "STYLE", "GLOBAL", "STYLE_NUM", "5")]
-        public void CountFollowsAddedAndDeletedRows(string name, string category, string countCategory, string count, string before)
+        [InlineData("cand.cnd", "ICON", "CAND", "ICON_NUM", "3", "POS", "1,2")]
+        [InlineData("symbol.pop", "ICON", "GLOBAL", "ICON_NUM", "1", "POS", "1,2")]
+        [InlineData(@"..\res\default.css", "STYLE", "GLOBAL", "STYLE_NUM", "5", "BORDER_SIZE", "1")]
+        public void CountFollowsAddedAndDeletedRows(string name, string category, string countCategory, string count, string before, string column, string value)
         {
             Form.AddFile(Port + @"\" + name);
             BiConfFileItem file = (BiConfFileItem)Find<ListBox>(Form, "fileList").SelectedItem;
@@ -59,13 +68,13 @@ namespace BiThemeTool.Tests
             BiAttrType attr = file.categoryList[countCategory].attrList[count];
             Assert.Equal(before, attr.ToRawString());
 
-            grid.CurrentCell = grid.Rows[grid.NewRowIndex].Cells[0];
+            CommitInNewRow(grid, column, value);
             Assert.Equal((int.Parse(before) + 1).ToString(), attr.ToRawString());
             grid.CurrentCell = null;
             grid.Rows.RemoveAt(0);
 
-            Assert.Equal((int.Parse(before) - 1).ToString(), attr.ToRawString());
-            Assert.Equal(int.Parse(before) - 1, file.GetCatItemList(category).Count);
+            Assert.Equal(before, attr.ToRawString());
+            Assert.Equal(int.Parse(before), file.GetCatItemList(category).Count);
         }
 
         [Fact]
