@@ -285,16 +285,21 @@ namespace BiThemeTool {
 			}
 			InitMax();
 
-			// The maximum only ever grows, and stays -1 when no style is found.
+			// The maximum only ever grows, and stays -1 when no style is found. With one shared css
+			// it is also kept under port, the entry GetMax reads.
 			if ( styleNameMaxNumber > _maxStyleNameDic[_screenType] ) {
 				_maxStyleNameDic[_screenType] = styleNameMaxNumber;
+			}
+			if ( oneCss ) {
+				_maxStyleNameDic[ScreenType.port] = _maxStyleNameDic[_screenType];
 			}
 		}
 
 		//清理缓存。
 		public void clearCache() {
-			// Template resources and oneCss are kept across a clear.
+			// Template resources are kept across a clear.
 			_skinDir = null;
+			oneCss = false;
 
 			_images = null;
 			_cssPath = null;

@@ -138,8 +138,8 @@ namespace BiThemeTool
         public string GetStr()
         {
             // For each state, a colour takes precedence over an image. An image line is written
-            // only when both the reference name and the index are set. Zero-valued numbers are
-            // omitted. fontName, colorBorder and fromUser are never written.
+            // only when both the reference name and the index are set. Zero-valued numbers, an
+            // empty font name or border colour and a false user flag are omitted.
             string str =  "[" + styleName + "]\r\n";
             if (this.colorNormal != Color.Empty)
             {
@@ -172,6 +172,18 @@ namespace BiThemeTool
             if (this.borderSize != 0)
             {
                 str += "BORDER_SIZE=" + borderSize + "\r\n";
+            }
+            if (this.fontName != "")
+            {
+                str += "FONT_NAME=" + fontName + "\r\n";
+            }
+            if (this.colorBorder != Color.Empty)
+            {
+                str += "BORDER_COLOR=" + Ex.ToHexColor(colorBorder) + "\r\n";
+            }
+            if (this.fromUser)
+            {
+                str += "FROM_USER=1\r\n";
             }
             return str;
         }

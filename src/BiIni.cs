@@ -69,9 +69,12 @@ namespace BiThemeTool
                     else if ((rawLine != null) && (rawLine != "") && (curMainDic != null))
                     {
                         // Splitting on every '=' keeps only the first two parts, so "A=B=C" stores
-                        // "B"; a line with no '=' throws IndexOutOfRangeException.
+                        // "B"; a line with no '=', such as a comment, is skipped.
                         string[] aryLine = rawLine.Split("=".ToCharArray());
-                        curMainDic.subKeys[aryLine[0].Trim()] = aryLine[1].Trim();
+                        if (aryLine.Length > 1)
+                        {
+                            curMainDic.subKeys[aryLine[0].Trim()] = aryLine[1].Trim();
+                        }
                     }
                 }
                 if (curMainDic != null)

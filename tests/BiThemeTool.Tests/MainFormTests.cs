@@ -24,7 +24,7 @@ namespace BiThemeTool.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "css.ini"), "[KEY]\nBACK_NM=ff112233\n");
+            File.WriteAllText(Path.Combine(folder, "css.ini"), "[KEY]\n; key colours\nBACK_NM=ff112233\n");
             File.WriteAllText(Path.Combine(folder, "Info.txt"), "name=zip\n");
             string zip = folder + ".zip";
             ZipFile.CreateFromDirectory(folder, zip);
@@ -77,6 +77,19 @@ namespace BiThemeTool.Tests
             Assert.Same(Keyboard.confMgr.landConfFileList, Keyboard.confMgr.confFileList);
             Assert.NotSame(port, Keyboard.refFileItem);
             Assert.Equal(port.ToString(), Keyboard.refFileItem.ToString());
+        }
+
+        [Fact]
+        public void AfterTheCacheIsClearedEachScreenReadsItsOwnSheet()
+        {
+            Directory.CreateDirectory(Base + @"\res\bds\land\res");
+            File.WriteAllText(Base + @"\res\bds\land\res\land.css", File.ReadAllText(Base + @"\res\bds\res\default.css") + "[STYLE8]\nNM_COLOR=ff000000\n");
+            Keyboard.cleanConf();
+            Keyboard.InitKeyboard();
+
+            ((ToolStripComboBox)Item("screenList")).SelectedIndex = 1;
+
+            Assert.Contains("8", Keyboard.refFileItem.styleList.Keys);
         }
 
         [Fact]
