@@ -53,11 +53,10 @@ namespace BiThemeTool
                         {
                             if (line == "[GLOBAL]")
                             {
-                                line = sr.ReadLine();
-                                // Every line after [GLOBAL] up to the first USE_ALPHA= is consumed
-                                // here. If [GLOBAL] lacks it, later section headers are swallowed
-                                // too, and a USE_ALPHA in a later section is taken instead.
-                                while ((line == null || line == "" || !line.StartsWith("USE_ALPHA=")) && !sr.EndOfStream)
+                                // Lines after [GLOBAL] up to the first USE_ALPHA= are consumed here,
+                                // stopping before the next section header, so a [GLOBAL] without it
+                                // keeps useAlpha -1 and loses no slices.
+                                while ((line == null || line == "" || !line.StartsWith("USE_ALPHA=")) && !sr.EndOfStream && sr.Peek() != '[')
                                     line = sr.ReadLine();
                                 if(line != null && line.StartsWith("USE_ALPHA="))
                                 {
@@ -140,9 +139,13 @@ namespace BiThemeTool
                             // The image is the .png with the same base name in the same folder. It
                             // is read only when at least one slice was found.
                             string strImagePath = path.Substring(0, path.LastIndexOf('\\') + 1) + slicesName + ".png";
+                            // The image is read from a copy in memory, which it keeps, as an image
+                            // needs its stream for as long as it is used.
                             FileStream fs1 = new FileStream(strImagePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                            img = Image.FromStream(fs1);
+                            MemoryStream ms = new MemoryStream();
+                            fs1.CopyTo(ms);
                             fs1.Close();
+                            img = Image.FromStream(ms);
                         }
 
                     }

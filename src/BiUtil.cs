@@ -21,6 +21,7 @@ namespace BiThemeTool
 			Rectangle hRectSource = new Rectangle(new Point(pOrigStartPointX,pOrigStartPointY),new Size(pPartWidth,pPartHeight));
 			//截取位图
 			hGPartImage.DrawImage(originalImg,hRectTarget,hRectSource,GraphicsUnit.Pixel);
+			hGPartImage.Dispose();
 
 			return hBmpPart;
 		}

@@ -39,6 +39,7 @@ namespace BiThemeTool
                 }
             }
 
+            bitmap1.Dispose();
             return bitmap2;
         }
 
@@ -63,6 +64,7 @@ namespace BiThemeTool
                 }
             }
 
+            bitmap1.Dispose();
             return bitmap2;
         }
 
@@ -110,6 +112,7 @@ namespace BiThemeTool
                             }
                         }
                     }
+            bitmap1.Dispose();
             return newbitmap;
         }
     }

@@ -58,9 +58,9 @@ namespace BiThemeTool {
 		//保存文件
 		public bool Save() {
 			if (_path == null) return false;
-			// Overwrites the whole file in UTF-8.
+			// Overwrites the whole file in UTF-8; with no settings yet it is left empty.
 			using (StreamWriter sw = new StreamWriter(_path, false, System.Text.Encoding.UTF8)) {
-				foreach (KeyValuePair<string, string> kv in _confs) {
+				foreach (KeyValuePair<string, string> kv in _confs ?? new Dictionary<string, string>()) {
 					sw.WriteLine(kv.Key + "=" + kv.Value);
 				}
 				sw.Close();

@@ -114,19 +114,25 @@ namespace BiThemeTool
             if (File.Exists(img_path))
             {
                 // Opened with shared read/write so the file is not locked against other writers,
-                // and the stream is closed as soon as the image is read.
-                FileStream fs = new FileStream(img_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                PANEL.back = Image.FromStream(fs);
-                fs.Close();
+                // and closed once copied; the image keeps the copy in memory, as an image needs
+                // its stream for as long as it is used.
+                using (FileStream fs = new FileStream(img_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    MemoryStream ms = new MemoryStream();
+                    fs.CopyTo(ms);
+                    PANEL.back = Image.FromStream(ms);
+                }
             }
 
             img_path = _dir + "\\" + bar_png;
             if (File.Exists(img_path))
             {
-                FileStream fs = new FileStream(img_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                Image img = Image.FromStream(fs);
-                fs.Close();
-                BAR.bar = img;
+                using (FileStream fs = new FileStream(img_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    MemoryStream ms = new MemoryStream();
+                    fs.CopyTo(ms);
+                    BAR.bar = Image.FromStream(ms);
+                }
             }
         }
 
@@ -205,13 +211,14 @@ namespace BiThemeTool
 
                     Image img = BackEdit.ImgResize(imgKey, new Size(90, 90));
                     using (FileStream fs = new FileStream(path, FileMode.Create)) img.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
-                    img = null;
+                    imgKey.Dispose();
+                    img.Dispose();
                 }
                 else if (PANEL.back != null)
                 {
                     Image img = BackEdit.ImgResize(PANEL.back, new Size(90, 90));
                     using (FileStream fs = new FileStream(path, FileMode.Create)) img.Save(fs, System.Drawing.Imaging.ImageFormat.Png);
-                    img = null;
+                    img.Dispose();
                 }
             }
 
