@@ -105,6 +105,7 @@ namespace BiThemeTool
 					BiKeyLable.DrawStyle(_arrRects[i], g, _arrStyles[i].Value.ToString(), false);
 				}
 			}
+			g.Dispose();
 
 			return _candImg;
 		}
@@ -164,11 +165,12 @@ namespace BiThemeTool
 		
 		private void ClearLabels()
 		{
-			// Count is read first. Always removing index 0 empties the collection as it shrinks.
+			// Count is read first. Always disposing index 0 removes it, which empties the collection
+			// as it shrinks.
 			int count = Controls.Count;
 			for(int i = 0; i < count; i++)
 			{
-				Controls.RemoveAt(0);
+				Controls[0].Dispose();
 			}
 		}
 		
@@ -179,6 +181,10 @@ namespace BiThemeTool
 		/// </summary>
 		public void SetCand(Size panelSize, BiConfFileItem item)
 		{
+			if(_candImg != null)
+			{
+				_candImg.Dispose();
+			}
 			_candImg = null;
 			ClearLabels();
 			_item = item;
@@ -302,10 +308,17 @@ namespace BiThemeTool
 						size_ex = new Size(0, 0);
 				}else
 				{
-					// SIZE must hold two comma-separated integers "w,h", or parsing throws.
+					// SIZE must hold two comma-separated integers "w,h", or parsing throws. The
+					// invalid marker counts as no SIZE.
 					String strSize = candItem.attrList["SIZE"].ToRawString();
-					String[] arrSize = strSize.Split(',');
-					size_ex = new Size(Convert.ToInt32(arrSize[0]), Convert.ToInt32(arrSize[1]));
+					if(!strSize.Contains(BiAttrType.s_strINVALID))
+					{
+						String[] arrSize = strSize.Split(',');
+						size_ex = new Size(Convert.ToInt32(arrSize[0]), Convert.ToInt32(arrSize[1]));
+					}else
+					{
+						size_ex = new Size(0, 0);
+					}
 				} 
 				
 				_arrStyles[i] = new KeyValuePair<int, int>(backStyle, foreStyle);

@@ -120,6 +120,7 @@ namespace BiThemeTool
                 _panelRect = panelRect;//PanelRect_Size
 
                 keyPan.NoBar = false;
+                ListPan.NoBar = false;
                 CandPan.NoBar = false;
                  keyPan.InitKeybord(_refOpProxy, panelRect, _refFileItem, _biKeyboardControl, _themeLoader);
 
@@ -316,6 +317,7 @@ namespace BiThemeTool
             _candPan.Theme = _themeLoader;
             if (con.candFileItem == null)
             {
+                _candPan.Parent = null;
                 return;
             }
 
@@ -372,7 +374,7 @@ namespace BiThemeTool
 
                 p.X = _keyPan.Left;
                 p.Y = _keyPan.Top;
-                // Because && binds tighter than |, this tests (parent set and type 2) or type 4.
+                // Because | binds tighter than &&, this tests parent set and (type 2 or type 4).
                 if (_candPan.Parent != null && _candType == 2 | _candType == 4)//顶 底
                 {
                     p.Y -= _candPan.Height;

@@ -139,8 +139,12 @@ namespace BiThemeTool
                 }
                 else
                 {
-                    g.DrawString(text, this.Font, new SolidBrush(color), rect, stringFormat);
+                    using (Brush brush = new SolidBrush(color))
+                    {
+                        g.DrawString(text, this.Font, brush, rect, stringFormat);
+                    }
                 }
+                stringFormat.Dispose();
             }
             else
             {
@@ -266,21 +270,29 @@ namespace BiThemeTool
                 srcRect.X = 0;
                 srcRect.Y = 0;
                 DrawStretchedImage(destRect, g, srcRect, innerRect, _img);
+                img.Dispose();
+                _img.Dispose();
 
 
                 /*****************nomal***********************/
-                Rectangle srcRect_n = _biKeyboardControl.BiCss.GetSlice()[style.refSliceNameNormal][style.imgIndexNormal - 1].srcRect;
-                Rectangle innerRect_n = _biKeyboardControl.BiCss.GetSlice()[style.refSliceNameNormal][style.imgIndexNormal - 1].innerRect;
-                Image img_n = GetPart(_biKeyboardControl.BiCss.GetImage()[style.refSliceNameNormal], 0, 0, srcRect_n.Width, srcRect_n.Height, srcRect_n.X, srcRect_n.Y);
-                Image _img_n = imgColorChanger.ChangeColor(img_n, theme_color);
-                if (innerRect_n.Width != 0)
+                // A style may have a highlight image without a normal one.
+                if (style.refSliceNameNormal != null && style.imgIndexNormal != -1)
                 {
-                    innerRect_n.X -= srcRect_n.X;
-                    innerRect_n.Y -= srcRect_n.Y;
+                    Rectangle srcRect_n = _biKeyboardControl.BiCss.GetSlice()[style.refSliceNameNormal][style.imgIndexNormal - 1].srcRect;
+                    Rectangle innerRect_n = _biKeyboardControl.BiCss.GetSlice()[style.refSliceNameNormal][style.imgIndexNormal - 1].innerRect;
+                    Image img_n = GetPart(_biKeyboardControl.BiCss.GetImage()[style.refSliceNameNormal], 0, 0, srcRect_n.Width, srcRect_n.Height, srcRect_n.X, srcRect_n.Y);
+                    Image _img_n = imgColorChanger.ChangeColor(img_n, theme_color);
+                    if (innerRect_n.Width != 0)
+                    {
+                        innerRect_n.X -= srcRect_n.X;
+                        innerRect_n.Y -= srcRect_n.Y;
+                    }
+                    srcRect_n.X = 0;
+                    srcRect_n.Y = 0;
+                    DrawStretchedImage(destRect, g, srcRect_n, innerRect_n, _img_n);
+                    img_n.Dispose();
+                    _img_n.Dispose();
                 }
-                srcRect_n.X = 0;
-                srcRect_n.Y = 0;
-                DrawStretchedImage(destRect, g, srcRect_n, innerRect_n, _img_n);
 
                 return;
             }
@@ -294,6 +306,7 @@ namespace BiThemeTool
 
                     Brush brush = new SolidBrush(color);
                     g.FillRectangle(brush, destRect);
+                    brush.Dispose();
                 }
             }
         }
@@ -302,6 +315,7 @@ namespace BiThemeTool
         {
             Brush brush = new SolidBrush(color);
             g.FillRectangle(brush, rect);
+            brush.Dispose();
         }
         /// <summary>
         /// draw front style for the specified style on destRect
@@ -328,6 +342,8 @@ namespace BiThemeTool
                 srcRect.X = 0;
                 srcRect.Y = 0;
                 DrawStretchedImage(destRect, g, srcRect, innerRect, _img);
+                img.Dispose();
+                _img.Dispose();
                 return;
             }
             else
@@ -338,6 +354,7 @@ namespace BiThemeTool
 
                     Brush brush = new SolidBrush(color);
                     g.FillRectangle(brush, destRect);
+                    brush.Dispose();
                 }
             }
         }
@@ -365,6 +382,8 @@ namespace BiThemeTool
                 srcRect.X = 0;
                 srcRect.Y = 0;
                 DrawStretchedImage(destRect, g, srcRect, innerRect, _img);
+                img.Dispose();
+                _img.Dispose();
                 return;
             }
             else
@@ -375,6 +394,7 @@ namespace BiThemeTool
 
                     Brush brush = new SolidBrush(color);
                     g.FillRectangle(brush, destRect);
+                    brush.Dispose();
                 }
             }
         }
@@ -396,6 +416,7 @@ namespace BiThemeTool
                 srcRect.X = 0;
                 srcRect.Y = 0;
                 DrawStretchedImage(destRect, g, srcRect, innerRect, img);
+                img.Dispose();
                 return;
             }
             else
@@ -406,6 +427,7 @@ namespace BiThemeTool
 
                     Brush brush = new SolidBrush(color);
                     g.FillRectangle(brush, destRect);
+                    brush.Dispose();
                 }
             }
         }
@@ -426,7 +448,7 @@ namespace BiThemeTool
                         int x = (dest.Width - img.Width) / 2;
                         int y = (dest.Height - img.Height) / 2;
 
-                        g.DrawImage(img, new Rectangle(x, y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+                        g.DrawImage(img, new Rectangle(dest.X + x, dest.Y + y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
                     case 1://STRETCH
                         g.DrawImage(img, new Rectangle(dest.X, dest.Y, dest.Width, dest.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
@@ -469,6 +491,7 @@ namespace BiThemeTool
                 Color color = pl.P_BACK_NM;
                 Brush brush = new SolidBrush(color);
                 g.FillRectangle(brush, dest);
+                brush.Dispose();
             }
         }
 
@@ -527,6 +550,7 @@ namespace BiThemeTool
                 Rectangle destCand = new Rectangle(dest.X, dest.Bottom - candRect.Height, candRect.Width, candRect.Height);
                 Brush brush = new SolidBrush(color);
                 g.FillRectangle(brush, destCand);
+                brush.Dispose();
             }
         }
 
@@ -787,6 +811,7 @@ namespace BiThemeTool
 
             Rectangle _srcRect = new Rectangle(new Point(pOrigStartPointX, pOrigStartPointY), new Size(pPartWidth, pPartHeight));
             _retG.DrawImage(originalImg, _destRect, _srcRect, GraphicsUnit.Pixel);
+            _retG.Dispose();
             return _retBmp;
         }
     }

@@ -75,6 +75,8 @@ namespace BiThemeTool
             // Draws straight onto the panel graphics.
             BiKeyLable.DrawPanelBackImg(g, rect, _themeLoader);
             g.DrawImage(bmp, rect);
+            newG.Dispose();
+            bmp.Dispose();
         }
 
         public void UpdateStyle(List<BiCssStyle> lstStyles)
@@ -102,7 +104,7 @@ namespace BiThemeTool
             // The loader is stored before Clean and SetKeyboardSize so later painting can use it.
             _themeLoader = loader;
 
-            // Removes earlier key controls; it does nothing when no keys exist yet.
+            // Removes and disposes earlier key controls; it does nothing when no keys exist yet.
             Clean();
             SetKeyboardSize(size);
 
@@ -147,6 +149,10 @@ namespace BiThemeTool
             }
             _proxy = null;
             this.Controls.Clear();
+            foreach (BiKeyLable key in _arrKeys)
+            {
+                key.Dispose();
+            }
             _arrKeys = null;
             this.Refresh();
         }

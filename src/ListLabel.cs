@@ -35,7 +35,11 @@ namespace BiThemeTool
             BiKeyLable.DrawColor(bounds, e.Graphics, backColor);
             // Text starts a third of the width in and a quarter of the height down rather than
             // being centred, e.g. a 90x40 label draws at (30, 10).
-            e.Graphics.DrawString(_fore, new Font("", 12f), new SolidBrush(foreColor), new PointF(bounds.X + bounds.Width / 3, bounds.Y + bounds.Height / 4));
+            using (Font font = new Font("", 12f))
+            using (Brush brush = new SolidBrush(foreColor))
+            {
+                e.Graphics.DrawString(_fore, font, brush, new PointF(bounds.X + bounds.Width / 3, bounds.Y + bounds.Height / 4));
+            }
             if (this._drawBorder)
             {
                 Color borderColor = _theme.L_BORD_NM;
@@ -51,6 +55,7 @@ namespace BiThemeTool
                 // The line lies on the bottom edge, inset 5 px at each end. Only about half of the
                 // 3 px pen falls inside the label.
                 e.Graphics.DrawLine(borderPen, left, bottom, right, bottomY);
+                borderPen.Dispose();
             }
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -33,6 +34,11 @@ namespace BiThemeTool.Tests
             Assert.Equal(new Rectangle(5, 5, 55, 100), container.ListPan.Bounds);
             Assert.Same(container.BarPan, container.CandPan.Parent);
             Assert.Equal(new Rectangle(0, 200 - 60, 370, 60), container.CandPan.Bounds);
+
+            // 背景 names no candidate file: the strip of the file before is not kept
+            SelectFile("背景");
+            Assert.Null(Keyboard.candFileItem);
+            Assert.Null(container.CandPan.Parent);
         }
 
         [Fact]
@@ -67,6 +73,32 @@ namespace BiThemeTool.Tests
             panel.SetCand(new Size(300, 40), cand);
 
             Assert.Equal(new[] { Rectangle.Empty, Rectangle.Empty, new Rectangle(265, 45, 30, 30) }, (Rectangle[])rects.GetValue(panel));
+
+            // an icon without SIZE has no size
+            cand.categoryList["ICON3"].attrList["SIZE"].Value = BiAttrType.s_strINVALID;
+            panel.SetCand(new Size(300, 40), cand);
+
+            Assert.Equal(new[] { Rectangle.Empty, Rectangle.Empty, new Rectangle(265, 45, 0, 0) }, (Rectangle[])rects.GetValue(panel));
+        }
+
+        [Fact]
+        public void HoveredKeyShowsTheClickTemplateOverAColourBack()
+        {
+            SelectFile("全键盘");
+            foreach (BiConfCategoryItem key in Keyboard.refFileItem.GetCatItemList("KEY"))
+            {
+                key.attrList["BACK_STYLE"].Value = "1";
+            }
+            StyleItem(GroupPanels.buttonClick, "STYLE1").PerformClick();
+            BiKeyLable label = Keyboard.BiKeyBoardCantainer.KeyPan.Controls.OfType<BiKeyLable>().First();
+
+            Raise(label, "OnMouseHover", EventArgs.Empty);
+            using (Bitmap bmp = new Bitmap(label.Width, label.Height))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                label.DrawStyles(g);
+                Assert.Equal(Theme.K_BACK_HL.ToArgb(), bmp.GetPixel(2, 2).ToArgb());
+            }
         }
     }
 }
