@@ -260,8 +260,9 @@ namespace BiThemeTool
 				CustomPicture form = new CustomPicture( this,  img);
 				form.StartPosition = FormStartPosition.CenterScreen;
 				form.ShowDialog();
-
+				form.Dispose();
 			}
+			ofdOpen.Dispose();
 		}
 
 		//确认
@@ -296,15 +297,6 @@ namespace BiThemeTool
 				if ( PADDING3.Text != "" && !int.TryParse( PADDING3.Text.Trim(), out padding3)) {
 					return ShowMessage();
 				}
-				if ( _bar.B_PADDING == null ) {
-					_bar.B_PADDING = new int[4];
-				}
-				//更新
-				_bar.B_PADDING[0] = padding0;
-				_bar.B_PADDING[1] = padding1;
-				_bar.B_PADDING[2] = padding2;
-				_bar.B_PADDING[3] = padding3;
-
 				int width = _bar.bar.Width;
 				int height = _bar.bar.Height;
 				int wNew = width - padding0 - padding2;
@@ -313,12 +305,20 @@ namespace BiThemeTool
 					|| padding1 < 0
 					|| padding2 < 0
 					|| padding3 < 0
-					|| wNew < 0
-					|| hNew < 0
+					|| wNew <= 0
+					|| hNew <= 0
 					|| padding0 - width > 0
 					|| padding1 - ( height - padding3 ) > 0) {
 					return ShowMessage();
 				}
+				if ( _bar.B_PADDING == null ) {
+					_bar.B_PADDING = new int[4];
+				}
+				//更新
+				_bar.B_PADDING[0] = padding0;
+				_bar.B_PADDING[1] = padding1;
+				_bar.B_PADDING[2] = padding2;
+				_bar.B_PADDING[3] = padding3;
 				Image img = BiUtil.GetPart(_bar.bar, 0, 0, width - padding0 - padding2, height - padding3, padding0, 0);
 				pictureBox1.Image = img;
 				pictureBox1.SizeMode = PictureBoxSizeMode.Zoom;
