@@ -73,9 +73,12 @@ namespace BiThemeTool
 
         public override Control CreateControl()
         {
+            if (_styleList == null)
+            {
+                return base.CreateControl();
+            }
             ComboBox combox = new ComboBox();
 
-            // Unlike CreateCell, this path has no null check for the style list.
             BiXmlAttrItemDescEnum desc = (BiXmlAttrItemDescEnum)typeInfo.strDescVal;
 
             foreach (string item in _styleList.Values)

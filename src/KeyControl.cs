@@ -323,7 +323,7 @@ namespace BiThemeTool
 
         /// <summary>
         /// If the proxy has no ThemeLoader, the swatches and trackbars keep whatever they showed
-        /// before. The click handlers then use the null _theme.
+        /// before. The click handlers then change nothing.
         /// </summary>
         public void UpdateConf(BiIniOPProxy proxy)
         {
@@ -348,7 +348,7 @@ namespace BiThemeTool
             Color color = this.colorPicker();
             // Color.Empty means no colour was chosen, so the theme and the swatch are left
             // unchanged.
-            if (color != Color.Empty)
+            if (color != Color.Empty && _theme != null)
             {
                 // Alpha is the trackbar value scaled to 0..255 on the default 0..10 range, e.g. 10
                 // gives 255 and 5 gives 1275/10 = 127. No trackbar has a scroll handler wired, so
@@ -364,7 +364,7 @@ namespace BiThemeTool
         private void BACK_HL_Click(object sender, EventArgs e)
         {
             Color color = this.colorPicker();
-            if (color != Color.Empty)
+            if (color != Color.Empty && _theme != null)
             {
                 int a = 255 * this.BACK_HL_P.Value / 10;
                 Color nColor = System.Drawing.Color.FromArgb(a, color);
@@ -377,7 +377,7 @@ namespace BiThemeTool
         private void FONT_NM_Click(object sender, EventArgs e)
         {
             Color color = this.colorPicker();
-            if (color != Color.Empty)
+            if (color != Color.Empty && _theme != null)
             {
                 int a = 255 * this.FONT_NM_P.Value / 10;
                 Color nColor = System.Drawing.Color.FromArgb(a, color);
@@ -390,7 +390,7 @@ namespace BiThemeTool
         private void FONT_HL_Click(object sender, EventArgs e)
         {
             Color color = this.colorPicker();
-            if (color != Color.Empty)
+            if (color != Color.Empty && _theme != null)
             {
                 int a = 255 * this.FONT_HL_P.Value / 10;
                 Color nColor = System.Drawing.Color.FromArgb(a, color);
@@ -402,7 +402,7 @@ namespace BiThemeTool
         private void LINE_FONT_NM_Click(object sender, EventArgs e)
         {
             Color color = colorPicker();
-            if (color != Color.Empty)
+            if (color != Color.Empty && _theme != null)
             {
                 // Same alpha rule as the key colours: trackbar value 0..10 maps to 0..255.
                 int a = 255 * this.LINE_FONT_NM_P.Value / 10;

@@ -59,7 +59,7 @@ namespace BiThemeTool
 		{
 			Color cj = colorPicker();
 			// Color.Empty means no colour was picked, so the theme is left unchanged.
-			if (cj != Color.Empty)
+			if (cj != Color.Empty && _theme != null)
 			{
 				// The trackbar (0..10) is scaled to an alpha of 0..255 with integer division. For
 				// example, 10 gives 255 and 5 gives 1275/10 = 127. A trackbar maximum above 10
@@ -74,7 +74,7 @@ namespace BiThemeTool
 		private void BACK_HL_Click(object sender, EventArgs e)
 		{
 			Color cj = colorPicker();
-			if (cj != Color.Empty)
+			if (cj != Color.Empty && _theme != null)
 			{
 				int n = 255 * BACK_HL_P.Value / 10;
 				Color ncj = Color.FromArgb(n, cj);
@@ -86,7 +86,7 @@ namespace BiThemeTool
 		private void FONT_NM_Click(object sender, EventArgs e)
 		{
 			Color cj = colorPicker();
-			if (cj != Color.Empty) 
+			if (cj != Color.Empty && _theme != null) 
 			{
 				int n = 255 * FONT_NM_P.Value / 10;
 				Color ncj = Color.FromArgb(n, cj);
@@ -98,7 +98,7 @@ namespace BiThemeTool
 		private void FONT_HL_Click(object sender, EventArgs e)
 		{
 			Color cj = colorPicker();
-			if (cj != Color.Empty) 
+			if (cj != Color.Empty && _theme != null) 
 			{
 				int n = 255 * FONT_HL_P.Value / 10;
 				Color ncj = Color.FromArgb(n, cj);
@@ -110,7 +110,7 @@ namespace BiThemeTool
 		private void BORD_NM_Click(object sender, EventArgs e)
 		{
 			Color cj = colorPicker();
-			if (cj != Color.Empty)
+			if (cj != Color.Empty && _theme != null)
 			{
 				int n = 255 * BORD_NM_P.Value / 10;
 				Color ncj = Color.FromArgb(n, cj);

@@ -92,5 +92,16 @@ namespace BiThemeTool.Tests
             Assert.Throws<ArgumentException>(() => key.attrList["VIEW_RECT"].Value = "1,2");
             Assert.Equal("70,5,95,48", key.attrList["VIEW_RECT"].ToRawString());
         }
+
+        [Fact]
+        public void StyleAttributeWithoutAStyleListIsEditedAsText()
+        {
+            BiAttrType style = LoadFile(Port + @"\keyboard.ini").categoryList["KEY1"].attrList["BACK_STYLE"];
+
+            Control editor = style.CreateControl();
+
+            Assert.IsType<TextBox>(editor);
+            Assert.Equal(style.ToRawString(), editor.Text);
+        }
     }
 }
