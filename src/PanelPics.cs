@@ -304,8 +304,9 @@ namespace BiThemeTool
 				CustomPicture form = new CustomPicture( this,  img);
 				form.StartPosition = FormStartPosition.CenterScreen;
 				form.ShowDialog();
-
+				form.Dispose();
 			}
+			ofdOpen.Dispose();
 		}
 
 		//确认

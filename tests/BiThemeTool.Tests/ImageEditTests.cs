@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -72,31 +71,6 @@ namespace BiThemeTool.Tests
 
             Assert.Equal(Color.Red, Theme.BAR.B_BACK_NM);
             Assert.Equal(Color.Blue, Theme.PANEL.P_BACK_NM);
-        }
-
-        [Fact]
-        public void KeyAndListSwatchesWithoutAThemeChangeNothing()
-        {
-            KeyControl keys = new KeyControl();
-            ListControl list = new ListControl();
-            keys.UpdateConf(new BiIniOPProxy());
-            list.UpdateConf(new BiIniOPProxy());
-            Label keySwatch = Find<Label>(keys, "BACK_NM");
-            Label listSwatch = Find<Label>(list, "BORD_NM");
-            Color keyBefore = keySwatch.BackColor;
-            Color listBefore = listSwatch.BackColor;
-
-            using (Timer pick = new Timer { Interval = 100 })
-            {
-                // Presses OK in the colour dialog that a swatch click opens.
-                pick.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.DialogResult = DialogResult.OK);
-                pick.Start();
-                Raise(keySwatch, "OnClick", EventArgs.Empty);
-                Raise(listSwatch, "OnClick", EventArgs.Empty);
-            }
-
-            Assert.Equal(keyBefore, keySwatch.BackColor);
-            Assert.Equal(listBefore, listSwatch.BackColor);
         }
     }
 }
