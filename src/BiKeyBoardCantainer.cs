@@ -138,7 +138,7 @@ namespace BiThemeTool
                 _noBar = true;
                 // The 1.5 factor matches the candidate height used in SetCandPosition and the list
                 // offset in SetLisPosition. Keep all three the same.
-                panelRect.Height = sizeP.ToPoint().Y + (int)((double)(_candRect.Height) * 1.5);
+                panelRect.Height = sizeP.ToPoint().Y + (int)(_candRect.Height * 1.5);
                 _panelRect = panelRect;
                 _candPan.SetCand(_candRect, _refFileItem);
                 keyPan.Cand_size = _candRect;
@@ -389,7 +389,7 @@ namespace BiThemeTool
             // the list moves down by the same amount.
             if (_noBar)
             {
-                p.Y = p.Y + (int)((double)(_candRect.Height) * 1.5);
+                p.Y = p.Y + (int)(_candRect.Height * 1.5);
             }
             
             _listPan.Bounds = new Rectangle(p, s);
@@ -404,7 +404,7 @@ namespace BiThemeTool
             BiConfCategoryItem candConfCategoryItem = _candPan.Tag as BiConfCategoryItem;
             BiAttrRect candBiAttrRect = candConfCategoryItem.attrList["VIEW_RECT"] as BiAttrRect;
             Rectangle r = candBiAttrRect.ToRect();
-            r.Height = (int)((double)(r.Height) * 1.5);
+            r.Height = (int)(r.Height * 1.5);
             // For types 2 and 4 the strip sits at the top-left of its parent. Inside the bar it is
             // bottom-aligned, so its 1.5-height box ends at the bar's lower edge.
             if (_candType == 2 || _candType == 4)
@@ -413,7 +413,7 @@ namespace BiThemeTool
                 if (_candPan.Parent == _barPan)
                 {
                     r.X = 0;
-                    r.Y = _barPan.Height - (int)((double)(_candRect.Height) * 1.5);
+                    r.Y = _barPan.Height - (int)(_candRect.Height * 1.5);
                 }
                 else
                 {

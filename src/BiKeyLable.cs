@@ -46,8 +46,7 @@ namespace BiThemeTool
             Tag = catItem;
             _biKeyboardControl = biKeyboardControl;
             BackColor = Color.Transparent;
-            Font font = new Font("微软雅黑", 17);
-            this.Font = font;
+            this.Font = new Font("微软雅黑", 17);
         }
 
         protected override void OnPaint(PaintEventArgs arg)
@@ -442,7 +441,7 @@ namespace BiThemeTool
                 Image img = pl.back;
                 switch (pl.P_SCALE)
                 {
-                    case 5://COORDINATE CENTER
+                    case BiConst.IMGMODE_CENTER://COORDINATE CENTER
                         // Centres the image in dest. If the image is larger than dest, the offset
                         // is negative and the edges are clipped.
                         int x = (dest.Width - img.Width) / 2;
@@ -450,18 +449,18 @@ namespace BiThemeTool
 
                         g.DrawImage(img, new Rectangle(dest.X + x, dest.Y + y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
-                    case 1://STRETCH
+                    case BiConst.IMGMODE_FIT://STRETCH
                         g.DrawImage(img, new Rectangle(dest.X, dest.Y, dest.Width, dest.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
-                    case 0:
+                    case BiConst.IMGMODE_NORMAL:
                         Rectangle r = new Rectangle(dest.X, dest.Y, img.Width, img.Height);
                         g.DrawImage(img, r);
                         break;
-                    case 9:
+                    case BiConst.IMGMODE_NPATCH:
                         Rectangle r0 = new Rectangle(0, 0, img.Width, img.Height);
                         DrawStretchedImage(dest, g, r0, pl.P_INNER_RECT, pl.back); 
                         break;
-                    case 4://UNIFORM
+                    case BiConst.IMGMODE_SCALE://UNIFORM
                         Rectangle r1=new Rectangle();
                         // Uniform scaling picks a source crop with dest's aspect ratio. For
                         // example a 200x100 dest over a 100x100 image gives s1=2, s2=1, s=2, so
@@ -481,7 +480,7 @@ namespace BiThemeTool
                         }
                         g.DrawImage(img, dest, r1, GraphicsUnit.Pixel);
                         break;
-                    case 3:
+                    case BiConst.IMGMODE_TILE:
                         DrawTileX_Y(img, dest, new Rectangle(0, 0, img.Width, img.Height), g);
                         break;
                 }
@@ -506,26 +505,26 @@ namespace BiThemeTool
                 Rectangle destInner = pl.B_INNER_n;
                 switch (pl.B_SCALE)
                 {
-                    case 5://COORDINATE CENTER
+                    case BiConst.IMGMODE_CENTER://COORDINATE CENTER
                         int x = (destBar.Width - img.Width) / 2;
                         int y = (destBar.Height - img.Height) / 2;
 
                         g.DrawImage(img, new Rectangle(destBar.X + x, destBar.Y + y, img.Width, img.Height), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
-                    case 1://STRETCH
+                    case BiConst.IMGMODE_FIT://STRETCH
                         g.DrawImage(img, destBar, new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
                         break;
-                    case 0:
+                    case BiConst.IMGMODE_NORMAL:
                         break;
                     case 2:
                         break;
-                    case 9:
+                    case BiConst.IMGMODE_NPATCH:
                         Rectangle r0 = new Rectangle(0, 0, img.Width, img.Height);
                         DrawStretchedImage(destBar, g, r0, destInner, img);
                         break;
-                    case 4://UNIFORM
+                    case BiConst.IMGMODE_SCALE://UNIFORM
                         break;
-                    case 3://TILE
+                    case BiConst.IMGMODE_TILE://TILE
 
                         if (destInner.Width != 0)
                         {
@@ -578,26 +577,25 @@ namespace BiThemeTool
             }
             Rectangle srcSubRect = new Rectangle();
             Rectangle destSubRect = new Rectangle();
-            // innerTop is really the left border width, and innerTopX is the top border height.
             // Corners keep their size while the edges and centre fill the rest.
-            int innerTop = innerRect.X;
+            int innerLeft = innerRect.X;
             int innerRight = srcRect.Right - innerRect.Right;
 
-            int innerTopX = innerRect.Y;
+            int innerTop = innerRect.Y;
             int innerBottomY = srcRect.Bottom - innerRect.Bottom;
             // first row, include 3 images con
             // 左上部
-            srcSubRect.Width = innerTop;
-            srcSubRect.Height = innerTopX;
+            srcSubRect.Width = innerLeft;
+            srcSubRect.Height = innerTop;
             destSubRect = srcSubRect;
             destSubRect.X = destRect.X;
             destSubRect.Y = destRect.Y;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 中上部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             //右上部
             srcSubRect.X = srcRect.Right - innerRight;
@@ -608,19 +606,19 @@ namespace BiThemeTool
             // second row, include 3 images
             //左中部
             srcSubRect.X = 0;
-            srcSubRect.Y = innerTopX;
-            srcSubRect.Width = innerTop;
-            srcSubRect.Height = srcRect.Height - innerTopX - innerBottomY;
+            srcSubRect.Y = innerTop;
+            srcSubRect.Width = innerLeft;
+            srcSubRect.Height = srcRect.Height - innerTop - innerBottomY;
             destSubRect.X = destRect.X;
-            destSubRect.Y = destRect.Y + innerTopX;
-            destSubRect.Width = innerTop;
-            destSubRect.Height = destRect.Height - innerTopX - innerBottomY;
+            destSubRect.Y = destRect.Y + innerTop;
+            destSubRect.Width = innerLeft;
+            destSubRect.Height = destRect.Height - innerTop - innerBottomY;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 中中部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             // The centre and bottom-middle pieces are repeated across the width rather than
             // stretched.
             DrawTileX(img, destSubRect, srcSubRect, g);
@@ -634,19 +632,19 @@ namespace BiThemeTool
             // 左下部
             srcSubRect.X = 0;
             srcSubRect.Y = srcRect.Height - innerBottomY;
-            srcSubRect.Width = innerTop;
+            srcSubRect.Width = innerLeft;
             srcSubRect.Height = innerBottomY;
             destSubRect.X = destRect.X;
             destSubRect.Y = destRect.Bottom - innerBottomY;
-            destSubRect.Width = innerTop;
+            destSubRect.Width = innerLeft;
             destSubRect.Height = innerBottomY;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
 
             // 中下部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             DrawTileX(img, destSubRect, srcSubRect, g);         
             // 右下部
             srcSubRect.X = srcRect.Width - innerRight;
@@ -722,24 +720,24 @@ namespace BiThemeTool
             }
             Rectangle srcSubRect = new Rectangle();
             Rectangle destSubRect = new Rectangle();
-            int innerTop = innerRect.X;
+            int innerLeft = innerRect.X;
             int innerRight = srcRect.Right - innerRect.Right;
 
-            int innerTopX = innerRect.Y;
+            int innerTop = innerRect.Y;
             int innerBottomY = srcRect.Bottom - innerRect.Bottom;
             // first row, include 3 images con
             // 左上部
-            srcSubRect.Width = innerTop;
-            srcSubRect.Height = innerTopX;
+            srcSubRect.Width = innerLeft;
+            srcSubRect.Height = innerTop;
             destSubRect = srcSubRect;
             destSubRect.X = destRect.X;
             destSubRect.Y = destRect.Y;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 中上部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             //右上部
             srcSubRect.X = srcRect.Right - innerRight;
@@ -750,19 +748,19 @@ namespace BiThemeTool
             // second row, include 3 images
             //左中部
             srcSubRect.X = 0;
-            srcSubRect.Y = innerTopX;
-            srcSubRect.Width = innerTop;
-            srcSubRect.Height = srcRect.Height - innerTopX - innerBottomY;
+            srcSubRect.Y = innerTop;
+            srcSubRect.Width = innerLeft;
+            srcSubRect.Height = srcRect.Height - innerTop - innerBottomY;
             destSubRect.X = destRect.X;
-            destSubRect.Y = destRect.Y + innerTopX;
-            destSubRect.Width = innerTop;
-            destSubRect.Height = destRect.Height - innerTopX - innerBottomY;
+            destSubRect.Y = destRect.Y + innerTop;
+            destSubRect.Width = innerLeft;
+            destSubRect.Height = destRect.Height - innerTop - innerBottomY;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 中中部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 右中部
             srcSubRect.X = srcRect.Width - innerRight;
@@ -774,18 +772,18 @@ namespace BiThemeTool
             // 左下部
             srcSubRect.X = 0;
             srcSubRect.Y = srcRect.Height - innerBottomY;
-            srcSubRect.Width = innerTop;
+            srcSubRect.Width = innerLeft;
             srcSubRect.Height = innerBottomY;
             destSubRect.X = destRect.X;
             destSubRect.Y = destRect.Bottom - innerBottomY;
-            destSubRect.Width = innerTop;
+            destSubRect.Width = innerLeft;
             destSubRect.Height = innerBottomY;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 中下部
-            srcSubRect.X = innerTop;
-            srcSubRect.Width = srcRect.Width - innerTop - innerRight;
-            destSubRect.X = destRect.X + innerTop;
-            destSubRect.Width = destRect.Width - innerTop - innerRight;
+            srcSubRect.X = innerLeft;
+            srcSubRect.Width = srcRect.Width - innerLeft - innerRight;
+            destSubRect.X = destRect.X + innerLeft;
+            destSubRect.Width = destRect.Width - innerLeft - innerRight;
             g.DrawImage(img, destSubRect, srcSubRect, GraphicsUnit.Pixel);
             // 右下部
             srcSubRect.X = srcRect.Width - innerRight;

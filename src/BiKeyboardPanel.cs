@@ -110,8 +110,7 @@ namespace BiThemeTool
 
             _proxy = proxy;
             _biKeyboardControl = biKeyboardControl;
-            BiConfFileItem item = refFileItem;
-            List<BiConfCategoryItem> list = item.GetCatItemList("KEY");
+            List<BiConfCategoryItem> list = refFileItem.GetCatItemList("KEY");
             _arrKeys = new BiKeyLable[list.Count];
 
             int pos = 0;

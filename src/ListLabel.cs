@@ -14,8 +14,8 @@ namespace BiThemeTool
             _fore = fore;
             _theme = theme;
             _drawBorder = drawBorder;
-            this.MouseHover += new EventHandler(BiListPanel_OnMouseHover);
-            this.MouseLeave += new EventHandler(BiListPanel_OnMouseLeave);
+            this.MouseHover += new EventHandler(ListLabel_OnMouseHover);
+            this.MouseLeave += new EventHandler(ListLabel_OnMouseLeave);
         }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -64,13 +64,13 @@ namespace BiThemeTool
         /// MouseHover fires only after the pointer rests, so the highlight appears with a delay.
         /// MouseLeave always clears it.
         /// </summary>
-        private void BiListPanel_OnMouseHover(object sender, EventArgs e)
+        private void ListLabel_OnMouseHover(object sender, EventArgs e)
         {
             isHover = true;
             this.Refresh();
         }
 
-        private void BiListPanel_OnMouseLeave(object sender, EventArgs e)
+        private void ListLabel_OnMouseLeave(object sender, EventArgs e)
         {
             isHover = false;
             this.Refresh();
