@@ -118,10 +118,8 @@ namespace BiThemeTool
 			if(Parent.Parent != null)
 			{
 				Rectangle rCtrlWindow = Parent.Parent.RectangleToScreen(Parent.Bounds);
-	            Rectangle refCtrlWindow = rCtrlWindow;
-	            refCtrlWindow = rCtrlWindow;
 	            Point pCtrlWindow = PointToScreen(new Point(e.X, e.Y));
-	            if(!refCtrlWindow.Contains(pCtrlWindow))
+	            if(!rCtrlWindow.Contains(pCtrlWindow))
 	            {
 	            	return;
 	            }
@@ -297,20 +295,17 @@ namespace BiThemeTool
 		{
 			// Clamps the control into its parent and hides it whenever a clamp happens. Callers
 			// set Visible back to true.
-			Point pLastRefCtrlPos = _refCtrl.Location;
-			if (pLastRefCtrlPos.X < 0)
+			if (_refCtrl.Location.X < 0)
 			{
 				_refCtrl.Visible = false;
 				_refCtrl.Left = 0;
 			}
-			Point pGetRefCtrl = _refCtrl.Location;
-			if (pGetRefCtrl.Y < 0)
+			if (_refCtrl.Location.Y < 0)
 			{
 			    _refCtrl.Visible = false;
 				_refCtrl.Top = 0;
 			}
-			Point pLastRefCtrlPro = _refCtrl.Location;
-			if (pLastRefCtrlPro.X + _refCtrl.Width > _refCtrl.Parent.Width)
+			if (_refCtrl.Location.X + _refCtrl.Width > _refCtrl.Parent.Width)
 			{
 				_refCtrl.Visible = false;
 				_refCtrl.Left = _refCtrl.Parent.Width - _refCtrl.Width;

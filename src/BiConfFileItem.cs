@@ -74,9 +74,7 @@ namespace BiThemeTool
                 // gen.ini stay out of it.
                 if (tmpCatItem.belongTo == BiBelongTo.eSubFile)
                 {
-                    string strTmpCatItem = null;
-                    strTmpCatItem = GeneratorCategory(tmpCatItem, proxy);
-                    strResult += strTmpCatItem + "\r\n";
+                    strResult += GeneratorCategory(tmpCatItem, proxy) + "\r\n";
                 }
             }
             {

@@ -63,8 +63,8 @@ namespace BiThemeTool
         {
             BiXmlParser bxml = new BiXmlParser();
             _xmlFileList = bxml.Load(strXml);
-                string path1 = Application.StartupPath + s_skinCH;
-                BiIni biIni = new BiIni(path1);
+                string path = Application.StartupPath + s_skinCH;
+                BiIni biIni = new BiIni(path);
                 // conf.ini must contain SKIN_CH. Its subkeys are the skin name map handed to every
                 // BiConfFileItem.
                 _skinCHs = biIni.ListMainKey["SKIN_CH"].subKeys;
@@ -122,8 +122,8 @@ namespace BiThemeTool
             // ".ini" becomes "*.ini". With a three-letter extension, Directory.GetFiles also
             // matches longer extensions that begin with it.
             strFileType = "*" + strFileType;
-            string[] arr = System.IO.Directory.GetFiles(strFolder, strFileType);
-            foreach (string fileName in arr)
+            string[] arrFiles = System.IO.Directory.GetFiles(strFolder, strFileType);
+            foreach (string fileName in arrFiles)
             {
                 BiConfFileItem confFileItem = new BiConfFileItem(styleList, _skinCHs);
 
@@ -252,29 +252,29 @@ namespace BiThemeTool
                 }
 
             }
-            BiConfCategoryItem confCategoryItem1 = _confFileList[iIndex].categoryList[panelType];
+            BiConfCategoryItem curCategoryItem = _confFileList[iIndex].categoryList[panelType];
 
-            if (confCategoryItem1.ToString() != "背景")
+            if (curCategoryItem.ToString() != "背景")
             {
 
                 BiAttrType attrType = null;
 
-                if (confCategoryItem1.attrList.ContainsKey(styleType))
+                if (curCategoryItem.attrList.ContainsKey(styleType))
                 {
-                    attrType = confCategoryItem1.attrList[styleType];
+                    attrType = curCategoryItem.attrList[styleType];
                     attrType.belongTo = BiBelongTo.eGen;
                 }
             }
-            BiConfAttrSubKeyList mainKeys = BiConfFileItem.genIniMainKeyList[panelType];
-            if (!mainKeys.ContainsKey(styleType))
+            BiConfAttrSubKeyList subKeys = BiConfFileItem.genIniMainKeyList[panelType];
+            if (!subKeys.ContainsKey(styleType))
             {
                 BiRawAttr attr = new BiRawAttr();
                 attr.strVal = styleName;
-                mainKeys.Add(styleType, attr);
+                subKeys.Add(styleType, attr);
             }
             else
             {
-                mainKeys[styleType].strVal = styleName;
+                subKeys[styleType].strVal = styleName;
             }
 
         }

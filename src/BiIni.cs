@@ -97,12 +97,12 @@ namespace BiThemeTool
             // so lines the parser dropped are not written back.
             using (StreamWriter sw = new StreamWriter(_path, false, Encoding.UTF8))
             {
-                foreach (KeyValuePair<string, MainKey> kvpPair in listMainKey)
+                foreach (KeyValuePair<string, MainKey> kvpMain in listMainKey)
                 {
-                    sw.WriteLine("[" + kvpPair.Key + "]");
-                    foreach (KeyValuePair<string, string> kvpPair2 in kvpPair.Value.subKeys)
+                    sw.WriteLine("[" + kvpMain.Key + "]");
+                    foreach (KeyValuePair<string, string> kvpSub in kvpMain.Value.subKeys)
                     {
-                        sw.WriteLine(kvpPair2.Key + "=" + kvpPair2.Value);
+                        sw.WriteLine(kvpSub.Key + "=" + kvpSub.Value);
                     }
                 }
                 sw.Close();
