@@ -85,7 +85,6 @@ namespace BiThemeTool
 			}
 			for(int i = 0; i < _arrRects.Length; i ++)
 			{
-				Rectangle rect = _arrRects[i];
 				BiKeyLable.DrawStyle(_arrRects[i], g, _arrStyles[i].Key.ToString(), true);
 				if(i > 0)
 				{
@@ -136,8 +135,7 @@ namespace BiThemeTool
 			for(int index = 0; index < count; index ++)
 			{
 				_labels[index] = new CandLabel(_theme, output[index]);
-				Rectangle rect = new Rectangle(index * iCandWidth, iHeight, iCandWidth, iCandHeight);
-				_labels[index].Bounds = rect;
+				_labels[index].Bounds = new Rectangle(index * iCandWidth, iHeight, iCandWidth, iCandHeight);
 			}
 		}
 		
@@ -190,8 +188,7 @@ namespace BiThemeTool
 			_item = item;
 			cand_size = panelSize;
 			input_size = new Size(80, (int)(cand_size.Height * 0.5));
-			Size size = new Size(cand_size.Width, (int)(cand_size.Height * 1.5));
-			Size = size;
+			Size = new Size(cand_size.Width, (int)(cand_size.Height * 1.5));
 			
 			_anchors = null;
 			
@@ -345,8 +342,7 @@ namespace BiThemeTool
 				string key = kvp.Key;
 				if(key.StartsWith("ICON"))
 				{
-					BiConfCategoryItem item = kvp.Value;
-					_iconItems.Add(item);
+					_iconItems.Add(kvp.Value);
 				}else if(key.Equals("CAND"))
 				{
 					BiConfCategoryItem item = kvp.Value;

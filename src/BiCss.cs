@@ -141,8 +141,7 @@ namespace BiThemeTool {
 				// The result is cached per direction, including a null result when no css file is
 				// found.
 				string strConfDir = _skinDir + "\\" + screenType.ToString();
-				string css = GetCssFilePath(strConfDir);
-				_cssPath[screenType] = css;
+				_cssPath[screenType] = GetCssFilePath(strConfDir);
 			}
 			return _cssPath[screenType];
 		}

@@ -193,21 +193,19 @@ namespace BiThemeTool
             string refName = refSliceNameHighLight;
             // refName already carries the load prefix. Names starting with "template" get "_s"
             // appended, giving "templatebtn_s,3".
-            if (refName.StartsWith("template"))
+            if (refName.StartsWith(BiConst.Prefix))
             {
                 refName = refName + "_s";
             }
-            string str = "HL_IMG=" + refName + "," + imgIndexHighLight + "\r\n";
-            return str;
+            return "HL_IMG=" + refName + "," + imgIndexHighLight + "\r\n";
         }
         private string GetNormalImageStr()
         {
             string refName = refSliceNameNormal;
-            if (refName.StartsWith("template")) {
+            if (refName.StartsWith(BiConst.Prefix)) {
                 refName = refName + "_s";
             }
-            string str = "NM_IMG=" + refName + "," + imgIndexNormal + "\r\n";
-            return str;
+            return "NM_IMG=" + refName + "," + imgIndexNormal + "\r\n";
         }
 
         /// <summary>
@@ -326,7 +324,7 @@ namespace BiThemeTool
                                             string templateImageName = prefix + refInfoNormal[0];
                                             if (!outSlices.ContainsKey(templateImageName))
                                             {
-                                                int out_cutCounts = 0;
+                                                int useAlpha = 0;
 
                                                 //用来输出所导入图片的变量
                                                 Image img = null;
@@ -338,7 +336,7 @@ namespace BiThemeTool
                                                 if (!System.IO.File.Exists(fileName)) {
                                                     fileName = resBuildinPath + refInfoNormal[0] + ".til";                                                    
                                                 }
-                                                outSlices[templateImageName] = BiImgSlice.LoadSlices(fileName, getImage, out out_cutCounts, out imgNormalName, out img);
+                                                outSlices[templateImageName] = BiImgSlice.LoadSlices(fileName, getImage, out useAlpha, out imgNormalName, out img);
                                                 if (getImage)
                                                     outImages[templateImageName] = img;
                                             }
@@ -360,14 +358,14 @@ namespace BiThemeTool
                                             string templateImageNameHL = prefix + refInfoHL[0];
                                             if (!outSlices.ContainsKey(templateImageNameHL))
                                             {
-                                                int out_cutCounts = 0;
+                                                int useAlpha = 0;
                                                 Image img = null;
                                                 string fileName = ParentFolder + refInfoHL[0] + ".til";
                                                 if (!System.IO.File.Exists(fileName))
                                                 {
                                                     fileName = resBuildinPath + refInfoHL[0] + ".til"; 
                                                 }
-                                                outSlices[templateImageNameHL] = BiImgSlice.LoadSlices(fileName, getImage, out out_cutCounts, out imgHighLightName, out img);
+                                                outSlices[templateImageNameHL] = BiImgSlice.LoadSlices(fileName, getImage, out useAlpha, out imgHighLightName, out img);
                                                 if (getImage)
                                                     outImages[templateImageNameHL] = img;
                                             }

@@ -132,7 +132,7 @@ namespace BiThemeTool
         {
             _proxy = proxy;
             // The skin root is res\bds under the application folder.
-            string skinDir = AppDomain.CurrentDomain.BaseDirectory + "\\res\\bds";
+            string skinDir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Bds_Folder;
             if (_proxy != null)
                 InitKeyboard(_proxy, skinDir, _skinIndex,_proxy.ScreenType);
         }
@@ -141,7 +141,7 @@ namespace BiThemeTool
         {
             if (_proxy != null)
             {
-                string skinDir = AppDomain.CurrentDomain.BaseDirectory + "\\res\\bds";
+                string skinDir = AppDomain.CurrentDomain.BaseDirectory + BiConst.Bds_Folder;
                 InitKeyboard(_proxy, skinDir, _skinIndex, _proxy.ScreenType);
             }
         }
@@ -179,7 +179,6 @@ namespace BiThemeTool
         public void UpdateConfFileList(string panelType, int iIndex, string styleName, string styleType)
         {
            _confMgr.UpdateConfFileList(panelType, iIndex, styleName, styleType);
-           BiConfFileItem curFileItem = _confMgr.confFileList[iIndex];
         }
 
         /// <summary>
@@ -289,8 +288,7 @@ namespace BiThemeTool
                     _candFileItem.LoadConfFile();
                     if(!_candFileItems.ContainsKey(screenType.ToString()))
                         _candFileItems[screenType.ToString()] = new Dictionary<string, BiConfFileItem>();
-                    Dictionary<string, BiConfFileItem> candFileItems = _candFileItems[screenType.ToString()];
-                    candFileItems[attr.ToRawString()] = _candFileItem;
+                    _candFileItems[screenType.ToString()][attr.ToRawString()] = _candFileItem;
                 }
             }
         }

@@ -101,8 +101,7 @@ namespace BiThemeTool
             // Each section and key is dispatched to convertParam; unknown sections and keys are
             // ignored, and a bad number or colour throws.
             _ini = new BiIni(_dir + "\\" + css);
-            Dictionary<string, BiIni.MainKey> list = _ini.ListMainKey;
-            foreach (var item in list)
+            foreach (var item in _ini.ListMainKey)
             {
                 foreach (var subItem in item.Value.subKeys)
                 {
