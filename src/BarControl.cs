@@ -74,7 +74,7 @@ namespace BiThemeTool
 			// The InitializeComponent() call is required for Windows Forms designer support.
 			//
 			InitializeComponent();
-			c = proxy;
+			_proxy = proxy;
 			_barPics = new BarPics(proxy);
 			BiCustomBoxControl bgs = new BiCustomBoxControl(_barPics);
 			bgs.proxy = proxy;
@@ -93,15 +93,15 @@ namespace BiThemeTool
 		/// </summary>
 		void TYPE_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if(c!=null)
+			if(_proxy!=null)
 			{
 				string str = (string)TYPE.SelectedItem;
 				int i = int.Parse(str.Substring(0,1));
 				if(i!=_lastIndex)
 				{
-					c.ThemeLoader.S_TYPE = i;
+					_proxy.ThemeLoader.S_TYPE = i;
 					_lastIndex = i;
-					c.Main.RefreshKeyboard();
+					_proxy.Main.RefreshKeyboard();
 				}
 			}
 		}
@@ -114,7 +114,7 @@ namespace BiThemeTool
 			if(_barPics!=null)
 				_barPics.UpdateConf();
 			// S_TYPE must be 0–2, or setting SelectedIndex throws.
-			TYPE.SelectedIndex=c.ThemeLoader.S_TYPE;
+			TYPE.SelectedIndex=_proxy.ThemeLoader.S_TYPE;
 		}
 		#endregion
 	}

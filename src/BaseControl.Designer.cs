@@ -10,7 +10,7 @@ namespace BiThemeTool {
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 		protected ThemeLoader _theme;//现在打开的主题
-		protected BiIniOPProxy c;
+		protected BiIniOPProxy _proxy;
 
 		/// <summary> 
 		/// 清理所有正在使用的资源。
@@ -71,8 +71,8 @@ namespace BiThemeTool {
 		/// 刷新页面
 		/// </summary>
 		protected void KeyboardRefresh() {
-			if (c != null) {
-				c.Main.RefreshKeyboard();
+			if (_proxy != null) {
+				_proxy.Main.RefreshKeyboard();
 			}
 		}
 

@@ -229,7 +229,7 @@ namespace BiThemeTool
 		/// </summary>
 		public void UpdateConf(BiIniOPProxy proxy)
 		{
-			base.c = proxy;
+			base._proxy = proxy;
 			this._theme = proxy.ThemeLoader;
 			// When ThemeLoader is null, the swatches and trackbars keep whatever they showed
 			// before.
@@ -248,51 +248,51 @@ namespace BiThemeTool
 
 		private void BACK_NM_Click(object sender, EventArgs e)
 		{
-			Color cj = colorPicker();
+			Color color = colorPicker();
 			// Color.Empty means no colour was picked, so the theme is left unchanged.
-			if (cj != Color.Empty)
+			if (color != Color.Empty)
 			{
 				// The trackbar (0..10) is scaled to an alpha of 0..255 with integer division.
 				int n = 255 * BACK_NM_P.Value / 10;
-				Color ncj = Color.FromArgb(n, cj);
-				_theme.C_BACK_NM = ncj;
-				this.BACK_NM.BackColor = ncj;
+				Color nColor = Color.FromArgb(n, color);
+				_theme.C_BACK_NM = nColor;
+				this.BACK_NM.BackColor = nColor;
 				KeyboardRefresh();
 			}
 		}
 		private void BACK_HL_Click(object sender, EventArgs e)
 		{
-			Color cj = colorPicker();
-			if (cj != Color.Empty)
+			Color color = colorPicker();
+			if (color != Color.Empty)
 			{
 				int n = 255 * BACK_HL_P.Value / 10;
-				Color ncj = Color.FromArgb(n, cj);
-				_theme.C_BACK_HL = ncj;
-				this.BACK_HL.BackColor = ncj;
+				Color nColor = Color.FromArgb(n, color);
+				_theme.C_BACK_HL = nColor;
+				this.BACK_HL.BackColor = nColor;
 				KeyboardRefresh();
 			}
 		}
 		private void FONT_NM_Click(object sender, EventArgs e)
 		{
-			Color cj = colorPicker();
-			if (cj != Color.Empty)
+			Color color = colorPicker();
+			if (color != Color.Empty)
 			{
 				int n = 255 * FONT_NM_P.Value / 10;
-				Color ncj = Color.FromArgb(n, cj);
-				_theme.C_FONT_NM = ncj;
-				this.FONT_NM.BackColor = ncj;
+				Color nColor = Color.FromArgb(n, color);
+				_theme.C_FONT_NM = nColor;
+				this.FONT_NM.BackColor = nColor;
 				KeyboardRefresh();
 			}
 		}
 		private void FONT_HL_Click(object sender, EventArgs e)
 		{
-			Color cj = colorPicker();
-			if (cj != Color.Empty)
+			Color color = colorPicker();
+			if (color != Color.Empty)
 			{
 				int n = 255 * FONT_HL_P.Value / 10;
-				Color ncj = Color.FromArgb(n, cj);
-				_theme.C_FONT_HL = ncj;
-				this.FONT_HL.BackColor = ncj;
+				Color nColor = Color.FromArgb(n, color);
+				_theme.C_FONT_HL = nColor;
+				this.FONT_HL.BackColor = nColor;
 				KeyboardRefresh();
 			}
 		}

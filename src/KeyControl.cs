@@ -299,23 +299,23 @@ namespace BiThemeTool
             // The designer gives the swatches uneven sizes (BACK_HL is 29x12, BACK_NM is 50x12,
             // FONT_HL is 50x14), so all four are forced to 50x20 here. Their positions are kept.
             Rectangle r = this.BACK_NM.Bounds;
-            r.Width = 50;
-            r.Height = 20;
+            r.Width = ColorRect.WIDTH;
+            r.Height = ColorRect.HEIGHT;
             this.BACK_NM.Bounds = r;
 
             Rectangle r1 = this.BACK_HL.Bounds;
-            r1.Width = 50;
-            r1.Height = 20;
+            r1.Width = ColorRect.WIDTH;
+            r1.Height = ColorRect.HEIGHT;
             this.BACK_HL.Bounds = r1;
 
             Rectangle r2 = this.FONT_HL.Bounds;
-            r2.Width = 50;
-            r2.Height = 20;
+            r2.Width = ColorRect.WIDTH;
+            r2.Height = ColorRect.HEIGHT;
             this.FONT_HL.Bounds = r2;
 
             Rectangle r3 = this.FONT_NM.Bounds;
-            r3.Width = 50;
-            r3.Height = 20;
+            r3.Width = ColorRect.WIDTH;
+            r3.Height = ColorRect.HEIGHT;
             this.FONT_NM.Bounds = r3;
 
         }
@@ -327,7 +327,7 @@ namespace BiThemeTool
         /// </summary>
         public void UpdateConf(BiIniOPProxy proxy)
         {
-            this.c = proxy;
+            this._proxy = proxy;
             _theme = proxy.ThemeLoader;
             if (_theme != null)
             {
