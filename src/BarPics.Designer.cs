@@ -319,8 +319,7 @@ namespace BiThemeTool
 				_bar.B_PADDING[1] = padding1;
 				_bar.B_PADDING[2] = padding2;
 				_bar.B_PADDING[3] = padding3;
-				Image img = BiUtil.GetPart(_bar.bar, 0, 0, width - padding0 - padding2, height - padding3, padding0, 0);
-				pictureBox1.Image = img;
+				pictureBox1.Image = BiUtil.GetPart(_bar.bar, 0, 0, width - padding0 - padding2, height - padding3, padding0, 0);
 				pictureBox1.SizeMode = PictureBoxSizeMode.Zoom;
 				return true;
 			}

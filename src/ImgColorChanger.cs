@@ -12,21 +12,21 @@ namespace BiThemeTool
         /// <summary>
         /// 只能换色，无法调整透明度
         /// </summary>
-        /// <param name="imgName"></param>
+        /// <param name="img"></param>
         /// <param name="newcolor"></param>
         /// <returns></returns>
-        public System.Drawing.Image ChangeColor(Image imgName, Color newcolor)
+        public System.Drawing.Image ChangeColor(Image img, Color newcolor)
         {
             // Works on a copy, so the caller's image is left unchanged. Pixels of the new bitmap
             // that are never written stay transparent.
-            Bitmap bitmap1 = new Bitmap(imgName);
-            Bitmap bitmap2 = new Bitmap(bitmap1.Size.Width, bitmap1.Size.Height);
+            Bitmap source = new Bitmap(img);
+            Bitmap newbitmap = new Bitmap(source.Size.Width, source.Size.Height);
 
-            for (int y = 0; y < bitmap1.Height; ++y)
+            for (int y = 0; y < source.Height; ++y)
             {
-                for (int x = 0; x < bitmap1.Width; ++x)
+                for (int x = 0; x < source.Width; ++x)
                 {
-                    Color pixel = bitmap1.GetPixel(x, y);
+                    Color pixel = source.GetPixel(x, y);
                     // Only pixels with all four channels zero are skipped, so they stay
                     // transparent in the result.
                     if (pixel.R > 0 || pixel.G > 0 || pixel.B > 0 || pixel.A > 0)
@@ -34,58 +34,58 @@ namespace BiThemeTool
                         // Keeps each pixel's own alpha and takes only RGB from newcolor.
                         // newcolor.A has no effect here.
                         Color color = Color.FromArgb(pixel.A, newcolor.R, newcolor.G, newcolor.B);
-                        bitmap2.SetPixel(x, y, color);
+                        newbitmap.SetPixel(x, y, color);
                     }
                 }
             }
 
-            bitmap1.Dispose();
-            return bitmap2;
+            source.Dispose();
+            return newbitmap;
         }
 
-        public System.Drawing.Image ChangeColor_A(Image imgName, Color newcolor)
+        public System.Drawing.Image ChangeColor_A(Image img, Color newcolor)
         {
-            Bitmap bitmap1 = new Bitmap(imgName);
-            Bitmap bitmap2 = new Bitmap(bitmap1.Size.Width, bitmap1.Size.Height);
+            Bitmap source = new Bitmap(img);
+            Bitmap newbitmap = new Bitmap(source.Size.Width, source.Size.Height);
 
-            for (int y = 0; y < bitmap1.Height; ++y)
+            for (int y = 0; y < source.Height; ++y)
             {
-                for (int x = 0; x < bitmap1.Width; ++x)
+                for (int x = 0; x < source.Width; ++x)
                 {
-                    Color pixel = bitmap1.GetPixel(x, y);
+                    Color pixel = source.GetPixel(x, y);
                     if (pixel.R > 0 || pixel.G > 0 || pixel.B > 0 || pixel.A > 0)
                     {
                         // Scales the source alpha by the new alpha. For example, source alpha 200
                         // with new alpha 128 gives 200*128/255 = 100.
                         Color color = Color.FromArgb(pixel.A * (newcolor.A) / 255,
                             newcolor.R, newcolor.G, newcolor.B);
-                        bitmap2.SetPixel(x, y, color);
+                        newbitmap.SetPixel(x, y, color);
                     }
                 }
             }
 
-            bitmap1.Dispose();
-            return bitmap2;
+            source.Dispose();
+            return newbitmap;
         }
 
         /// <summary>
         /// Copies every pixel with any alpha and fills the gap between two opaque runs on a row
         /// with newcolor.
         /// </summary>
-        public System.Drawing.Image ChangeBackColor(Image imgName, Color newcolor)
+        public System.Drawing.Image ChangeBackColor(Image img, Color newcolor)
         {
-            Bitmap bitmap1 = new Bitmap(imgName);
-            Bitmap newbitmap = new Bitmap(bitmap1.Size.Width, bitmap1.Size.Height);
+            Bitmap source = new Bitmap(img);
+            Bitmap newbitmap = new Bitmap(source.Size.Width, source.Size.Height);
             
-                    for (int y = 0; y < bitmap1.Height; ++y)
+                    for (int y = 0; y < source.Height; ++y)
                     {
                         // Holds run edges for this row: the x where an opaque run starts, and the
                         // x of the first transparent pixel after it.
                         ArrayList arr = new ArrayList();
                         bool bFirst = true;
-                        for (int x = 0; x < bitmap1.Width; ++x)
+                        for (int x = 0; x < source.Width; ++x)
                         {
-                            Color pixel = bitmap1.GetPixel(x, y);
+                            Color pixel = source.GetPixel(x, y);
                             if (pixel.A > 0) 
                             {
                                 newbitmap.SetPixel(x, y, pixel);
@@ -112,7 +112,7 @@ namespace BiThemeTool
                             }
                         }
                     }
-            bitmap1.Dispose();
+            source.Dispose();
             return newbitmap;
         }
     }
