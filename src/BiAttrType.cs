@@ -22,7 +22,7 @@ namespace BiThemeTool
         protected DataGridViewCell _refCell;
         protected string _strDesc;
 
-        //back reference to attr info, like DataType£¬not real data
+        //back reference to attr info, like DataType，not real data
         protected BiXmlAttrItem _typeInfo = null;
 
         //Display Item

@@ -107,16 +107,16 @@ namespace BiThemeTool
                 KeyValuePair<string, string> pair = _relateAttrs[catItem.xmlCategoryItem._strCategoryname];
 
                 BiAttrType attr = _refFileItem.categoryList[pair.Key].attrList[pair.Value];
-                int num = 0;
+                int count = 0;
                 // int.Parse throws on any text that is neither invalid nor an integer.
                 if (!attr.ToRawString().Contains(BiAttrType.s_strINVALID))
-                    num = int.Parse(attr.ToRawString());
-                num += iInc;
-                attr.Value = num.ToString();
+                    count = int.Parse(attr.ToRawString());
+                count += iInc;
+                attr.Value = count.ToString();
                 attr.belongTo = BiBelongTo.eSubFile;
                 catItem.belongTo = BiBelongTo.eSubFile;
                 if (attr.refCell != null)
-                    attr.refCell.Value = num.ToString();
+                    attr.refCell.Value = count.ToString();
             }
         }
     }

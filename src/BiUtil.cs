@@ -68,7 +68,7 @@ namespace BiThemeTool
             File.Copy(src, dest);
 
             // The old extraction is deleted so the folder holds only the new archive's contents.
-            string folder = AppDomain.CurrentDomain.BaseDirectory + "\\work\\backup\\backup";
+            string folder = AppDomain.CurrentDomain.BaseDirectory + BiConst.BackupFolder;
 
             if (Directory.Exists(folder))
                 BiUtil.DeleteFolder(folder);

@@ -10,16 +10,15 @@ namespace BiThemeTool
         public static string ToHexColor(this System.Drawing.Color color) {
 	        // The output is AARRGGBB in lowercase hex with no leading '#'. For example, A=255,
 	        // R=0, G=128, B=10 gives "ff00800a". BiCssStyle.LoadStyles parses it back.
-	        string str = Convert.ToString(color.R, 16);
-	        str = ConvertColorStr(str);
-	        string str2 = Convert.ToString(color.G, 16);
-	        str2 = ConvertColorStr(str2);
-	        string str3 = Convert.ToString(color.B, 16);
-	        str3 = ConvertColorStr(str3);
-	        string str4 = Convert.ToString(color.A, 16);
-	        str4 = ConvertColorStr(str4);
-	        string str5 = str4 + str + str2 + str3;
-	        return str5;
+	        string red = Convert.ToString(color.R, 16);
+	        red = ConvertColorStr(red);
+	        string green = Convert.ToString(color.G, 16);
+	        green = ConvertColorStr(green);
+	        string blue = Convert.ToString(color.B, 16);
+	        blue = ConvertColorStr(blue);
+	        string alpha = Convert.ToString(color.A, 16);
+	        alpha = ConvertColorStr(alpha);
+	        return alpha + red + green + blue;
         }
 
         /// <summary>

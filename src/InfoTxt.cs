@@ -34,9 +34,9 @@ namespace BiThemeTool {
 					if (line != null && line != "") {
 						// A line with no '=' or with more than one splits into other than two
 						// parts and is skipped; a repeated key makes Add throw.
-						string[] sss = line.Split("=".ToCharArray());
-						if (sss != null && sss.Length == 2) {
-							_confs.Add(sss[0], sss[1]);
+						string[] parts = line.Split("=".ToCharArray());
+						if (parts != null && parts.Length == 2) {
+							_confs.Add(parts[0], parts[1]);
 						}
 					}
 				}
