@@ -317,7 +317,7 @@ namespace BiThemeTool
 			}
 		}
 
-		#region Method1
+		#region Methods
 		#region function
 		/// <summary>
 		/// 显示或隐藏小把手
